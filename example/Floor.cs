@@ -217,9 +217,9 @@ public class Floor
                 break;
             case "show":
                 int scene = SceneManager.GetActiveScene().buildIndex;
-                output.WriteLine(player == null ? $"scene {scene}" : string.Format(CultureInfo.InvariantCulture,
-                    "player at ({0:0.00}, {1:0.00}), ammo {2}, force {3:0}, scene {4}",
-                    player.transform.position.x, player.transform.position.y, ammo.text, LevelInfo.Instance.getForceBar(), scene));
+                Vector3 at = player == null ? new Vector3() : player.transform.position;
+                output.WriteLine(player == null ? $"scene {scene}" : FormattableString.Invariant(
+                    $"player at ({at.x:0.00}, {at.y:0.00}), ammo {ammo.text}, force {LevelInfo.Instance.getForceBar():0}, scene {scene}"));
                 break;
             default:
                 output.WriteLine($"unknown line, skipped: {line}");

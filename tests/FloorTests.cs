@@ -55,6 +55,9 @@ public class FloorTests
         Assert.Equal("IDLE", tutorial.doors[0].GetComponent<Door>().state);
         playTo("phase 10 again");
         Assert.Equal(33.25f, player.x);
+        playTo("phase 13");
+        play("wait 0.1");
+        Assert.NotNull(GameObject.Find("EnemyBullet(Clone)")); // they shoot while walking in
         playTo("phase 14");
         Assert.All(tutorial.enemies.Skip(1), e => Assert.True(e.GetComponent<TutorialEnemy>().finishedMoving && e.transform.position.x <= 36.5f));
         playTo("end");

@@ -19,7 +19,6 @@ namespace UnityEngine
         public string playing { get; private set; }
 
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float value) ? value : 0;
         public void Play(string stateName) => playing = stateName;
     }
 

@@ -43,11 +43,11 @@ public static class Engine
         // A coroutine started in this frame goes on from the next one.
         var resumable = coroutines.ToList();
 
-        foreach (MonoBehaviour script in scripts().Where(s => !s.awoken)) {
+        foreach (MonoBehaviour script in all<MonoBehaviour>().Where(s => !s.awoken)) {
             script.awoken = true;
             script.Send("Awake");
         }
-        foreach (MonoBehaviour script in scripts().Where(s => !s.started && s.running)) {
+        foreach (MonoBehaviour script in all<MonoBehaviour>().Where(s => !s.started && s.running)) {
             script.started = true;
             script.Send("Start");
         }
@@ -80,12 +80,12 @@ public static class Engine
         Input.Reset(false);
     }
 
-    static List<MonoBehaviour> scripts() =>
-        objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
+    // The components of type T on active objects.
+    internal static List<T> all<T>() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToList();
 
     static void each(string message)
     {
-        foreach (MonoBehaviour script in scripts()) {
+        foreach (MonoBehaviour script in all<MonoBehaviour>()) {
             if (script.started && script.running) {
                 script.Send(message);
             }

@@ -52,8 +52,8 @@ public struct Quaternion
 
     public static Vector3 operator *(Quaternion q, Vector3 v)
     {
-        float cos = Mathf.Cos(q.angle * Mathf.Deg2Rad), sin = Mathf.Sin(q.angle * Mathf.Deg2Rad);
-        return new Vector3(v.x * cos - v.y * sin, v.x * sin + v.y * cos, v.z);
+        double cos = System.Math.Cos(q.angle * Mathf.Deg2Rad), sin = System.Math.Sin(q.angle * Mathf.Deg2Rad);
+        return new Vector3((float)(v.x * cos - v.y * sin), (float)(v.x * sin + v.y * cos), v.z);
     }
 }
 
@@ -79,8 +79,6 @@ public static class Mathf
 
     public static float Abs(float f) => System.Math.Abs(f);
     public static float Sqrt(float f) => (float)System.Math.Sqrt(f);
-    public static float Sin(float f) => (float)System.Math.Sin(f);
-    public static float Cos(float f) => (float)System.Math.Cos(f);
     public static float Atan2(float y, float x) => (float)System.Math.Atan2(y, x);
     public static float Min(float a, float b) => System.Math.Min(a, b);
     public static float Clamp01(float value) => System.Math.Clamp(value, 0.0f, 1.0f);

@@ -45,14 +45,8 @@ public class CircleCollider2D : Collider2D
 
 public class Collision2D
 {
-    public GameObject gameObject { get; }
-    public Vector2 relativeVelocity { get; }
-
-    internal Collision2D(GameObject gameObject, Vector2 relativeVelocity)
-    {
-        this.gameObject = gameObject;
-        this.relativeVelocity = relativeVelocity;
-    }
+    public GameObject gameObject;
+    public Vector2 relativeVelocity;
 }
 
 public struct RaycastHit2D
@@ -65,8 +59,7 @@ public static class Physics2D
 {
     internal static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-    static List<Collider2D> colliders() =>
-        Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToList();
+    static List<Collider2D> colliders() => Engine.all<Collider2D>().Where(c => c.enabled).ToList();
 
     public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
     {
@@ -103,7 +96,7 @@ public static class Physics2D
 
     internal static void Simulate()
     {
-        foreach (Rigidbody2D body in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).ToList()) {
+        foreach (Rigidbody2D body in Engine.all<Rigidbody2D>()) {
             if (body.constraints != RigidbodyConstraints2D.FreezeAll) {
                 body.position += body.velocity * Time.deltaTime;
             }
@@ -124,8 +117,8 @@ public static class Physics2D
                 send(b, "OnTriggerEnter2D", a);
             } else {
                 Vector2 relative = velocity(a) - velocity(b);
-                send(a, "OnCollisionEnter2D", new Collision2D(b.gameObject, relative));
-                send(b, "OnCollisionEnter2D", new Collision2D(a.gameObject, relative));
+                send(a, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, relativeVelocity = relative });
+                send(b, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, relativeVelocity = relative });
             }
         }
         // Pairs that moved apart; one switched off or destroyed just leaves.
