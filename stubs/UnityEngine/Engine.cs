@@ -58,8 +58,8 @@ public static class Engine
         each("Update");
 
         foreach (var invoke in invokes.Where(i => i.time <= Time.time).ToList()) {
-            invokes.Remove(invoke);
-            if (invoke.target.alive) {
+            // one cancelled by an earlier one this frame is gone from the list
+            if (invokes.Remove(invoke) && invoke.target.alive) {
                 invoke.target.Send(invoke.method);
             }
         }
