@@ -217,8 +217,12 @@ public class Floor
                 break;
             case "show":
                 int scene = SceneManager.GetActiveScene().buildIndex;
-                Vector3 at = player == null ? new Vector3() : player.transform.position;
-                output.WriteLine(player == null ? $"scene {scene}" : FormattableString.Invariant(
+                if (player == null) {
+                    output.WriteLine($"scene {scene}");
+                    break;
+                }
+                Vector3 at = player.transform.position;
+                output.WriteLine(FormattableString.Invariant(
                     $"player at ({at.x:0.00}, {at.y:0.00}), ammo {ammo.text}, force {LevelInfo.Instance.getForceBar():0}, scene {scene}"));
                 break;
             default:
