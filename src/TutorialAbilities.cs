@@ -13,21 +13,21 @@ public class TutorialAbilities : MonoBehaviour
     public float refillRate; // per second
     public float pullStrength;
 
-    bool dragging, teleporting;
+    bool dragAllowed, teleportAllowed;
     bool wasHolding;
     Rigidbody2D dragged;
 
     public void allowDragging() {
-        dragging = true;
+        dragAllowed = true;
     }
 
     public void allowTeleporting() {
-        teleporting = true;
+        teleportAllowed = true;
     }
 
     public void allowAllAbilities() {
-        dragging = true;
-        teleporting = true;
+        dragAllowed = true;
+        teleportAllowed = true;
     }
 
     void Update() {
@@ -37,7 +37,7 @@ public class TutorialAbilities : MonoBehaviour
         Vector2 pointer = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
         // a new hold takes the object under the pointer; every layer but 2 (rooms, enemies)
-        bool holding = dragging && TutorialManager.TutInstance.canPlayerDrag() && Input.GetMouseButton(1);
+        bool holding = dragAllowed && TutorialManager.TutInstance.canPlayerDrag() && Input.GetMouseButton(1);
         if (holding && !wasHolding) {
             Collider2D hit = Physics2D.OverlapPoint(pointer, -1 - (1<<2));
             if (hit != null && hit.tag == "Object") {
@@ -59,7 +59,7 @@ public class TutorialAbilities : MonoBehaviour
             dragged = null;
         }
 
-        if (teleporting && TutorialManager.TutInstance.canPlayerTeleport() && Input.GetKeyDown(KeyCode.E)) {
+        if (teleportAllowed && TutorialManager.TutInstance.canPlayerTeleport() && Input.GetKeyDown(KeyCode.E)) {
             if (force < teleportCost) {
                 forceBar.flashRed();
             }
